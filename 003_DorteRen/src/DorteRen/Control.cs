@@ -2,7 +2,6 @@ namespace DorteRen {
     using System;
     using System.Linq;
     using NORTALOR.CONTROLLERS;
-    using NORTALOR.DATABASE;
     using NORTALOR.RENDERING_2D;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;

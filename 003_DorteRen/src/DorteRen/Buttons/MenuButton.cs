@@ -1,7 +1,6 @@
 namespace DorteRen.Buttons {
     using NORTALOR;
     using NORTALOR.CONTROLLERS;
-    using NORTALOR.DATABASE;
     using NORTALOR.RENDERING_2D;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
