@@ -1,14 +1,44 @@
 namespace NORTALOR.UNITEST {
     using DorteRen;
     using DorteRen.Buttons;
+    using DorteRen.Windows;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Audio;
+    using Xunit;
 
     /// <summary>
-    /// Holds no tests yet; constructing it has no effect.
+    /// Control and MenuButton input, fed through g_Controller and MenuManager as the game feeds it.
     /// </summary>
     public class ButtonTests {
         public ButtonTests() {
+            _ = TestInput.Game;
+            TestInput.Reset();
+        }
+
+        private static MenuWindow OpenWindow(Vector2 in_Position, int in_Columns, int in_Rows) {
+            MenuWindow l_window = new MenuWindow("W", in_Position, in_Columns, in_Rows, WindowFocusType.TakeMouse, new Vector2(40));
+            MenuManager.GET.GameWindows.Add(l_window);
+            l_window.OpenControl();
+            return l_window;
+        }
+
+        private static void Step(Vector2 in_At, bool in_Left = false, int in_Milliseconds = 16) {
+            TestInput.Feed(in_At, in_Left);
+            MenuManager.GET.HandleInput(TestInput.Frame(in_Milliseconds));
+        }
+
+        [Fact]
+        public void PressOverButtonClicksOnceWhileHeld() {
+            MenuWindow l_window = OpenWindow(new Vector2(400, 240), 2, 1);
+            MenuButton l_button = l_window.ButtonArray[0, 0];
+            int l_clicks = 0;
+            l_button.OnMouseLeftClick += () => l_clicks++;
+
+            Step(l_button.Position);
+            Step(l_button.Position, true);
+            Assert.Equal(1, l_clicks);
+            Step(l_button.Position, true);
+            Assert.Equal(1, l_clicks);
         }
     }
 }
