@@ -159,6 +159,11 @@ namespace DorteRen {
         private float HoldTimeLeftMouse;
 
         /// <summary>
+        /// Did the control contain the mouse last frame, for the enter and exit callbacks
+        /// </summary>
+        private bool HadMouse;
+
+        /// <summary>
         /// Counts hold callbacks in a row; cleared by the release-anywhere handler added in the
         /// constructor.
         /// </summary>
@@ -255,6 +260,28 @@ namespace DorteRen {
                 return;
             }
             
+
+            bool containsMouse = this.ContainsMouse();
+            if (containsMouse != HadMouse) {
+                HadMouse = containsMouse;
+                if (containsMouse && OnMouseEnterRect != null) {
+                    OnMouseEnterRect();
+                }
+                else if (!containsMouse && OnMouseExitRect != null) {
+                    OnMouseExitRect();
+                }
+            }
+            if (containsMouse) {
+                if (OnMouseHover != null) {
+                    OnMouseHover();
+                }
+                if (OnMouseRightClick != null && g_Controller.GET.IsRightMouseDown) {
+                    OnMouseRightClick();
+                }
+                if (OnMouseRightRelease != null && g_Controller.GET.IsRightMouseReleased) {
+                    OnMouseRightRelease();
+                }
+            }
 
             /// If we want to close when clicking anywhere
             if (OnMouseLeftReleaseAnywhere != null && g_Controller.GET.IsLeftMouseReleased) {

@@ -40,5 +40,33 @@ namespace NORTALOR.UNITEST {
             Step(l_button.Position, true);
             Assert.Equal(1, l_clicks);
         }
+
+        [Fact]
+        public void HoverEnterExitAndRightButtonCallbacks() {
+            MenuWindow l_window = OpenWindow(new Vector2(400, 240), 1, 1);
+            MenuButton l_button = l_window.ButtonArray[0, 0];
+            string l_calls = "";
+            l_button.OnMouseEnterRect    += () => l_calls += "E";
+            l_button.OnMouseExitRect     += () => l_calls += "X";
+            l_button.OnMouseHover        += () => l_calls += "H";
+            l_button.OnMouseRightClick   += () => l_calls += "R";
+            l_button.OnMouseRightRelease += () => l_calls += "r";
+            // A left click handler returns early; the callbacks above still run.
+            l_button.OnMouseLeftClick    += () => { };
+
+            Vector2 l_away = new Vector2(10, 10);
+            TestInput.Feed(l_away);
+            MenuManager.GET.HandleInput(TestInput.Frame());
+            TestInput.Feed(l_button.Position, true, true);
+            MenuManager.GET.HandleInput(TestInput.Frame());
+            TestInput.Feed(l_button.Position, true, true);
+            MenuManager.GET.HandleInput(TestInput.Frame());
+            TestInput.Feed(l_button.Position);
+            MenuManager.GET.HandleInput(TestInput.Frame());
+            TestInput.Feed(l_away);
+            MenuManager.GET.HandleInput(TestInput.Frame());
+
+            Assert.Equal("EHRHHrX", l_calls);
+        }
     }
 }
