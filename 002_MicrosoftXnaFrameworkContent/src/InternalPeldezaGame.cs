@@ -337,8 +337,6 @@ namespace Microsoft.Xna.Framework.Content
         public override T Load<T>(string assetName)
         {
       
-            // The timer is created but not read in the shown code, so TotalTimeTaken and
-            // GTotalTimeTaken are never updated here.
             MicroTimer timer = new MicroTimer("", true);
             Type type = typeof(T);
 
@@ -404,6 +402,9 @@ namespace Microsoft.Xna.Framework.Content
                 ReturnValue = base.Load<T>(assetName);
             }
 
+            double TimeTaken = timer.Stop(false);
+            TotalTimeTaken += TimeTaken;
+            GTotalTimeTaken += TimeTaken;
             return ReturnValue;
         }
         public T LoadKnownType<T>(string assetName)
