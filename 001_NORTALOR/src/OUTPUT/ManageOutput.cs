@@ -73,7 +73,7 @@ namespace NORTALOR.OUTPUT
             if ((WorldLogLevel & LogLevel) == LogLevel)
                 if ((WorldLogLevel & LogLevel2) == LogLevel2)
                 {
-                    return;
+                    Write(Message);
                 }
         }
 
@@ -134,6 +134,14 @@ namespace NORTALOR.OUTPUT
             second = mili / (1000);
             minute = second / 60;
             hour = minute / 60;
+
+            sw.WriteLine(Reason);
+            sw.WriteLine("Run time: " + hour + " h, " + minute + " min, " + second + " s");
+            foreach (string l_Line in LogList)
+            {
+                sw.WriteLine(l_Line);
+            }
+            sw.Flush();
         }
 
         public static string GetGamerName()

@@ -1,0 +1,37 @@
+namespace NORTALOR.UNITEST {
+    using System;
+    using System.IO;
+    using System.Text;
+    using NORTALOR.OUTPUT;
+    using Xunit;
+
+    public class LogTests {
+        public LogTests() {
+            Log.Initialize();
+            Log.LogList.Clear();
+            Log.LogListProfiler.Clear();
+        }
+
+        [Fact]
+        public void WriteWithTwoLevelsWritesOnlyWhenBothAreWithinTheWorldLevel() {
+            Log.Write("both", LogLevel.Warning, LogLevel.Error);
+            Log.Write("one outside", LogLevel.Warning, LogLevel.DebugOnly);
+
+            Assert.Single(Log.LogList);
+            Assert.Matches(@"^\[\d\d:\d\d:\d\d:\d\d\d\] both$", Log.LogList[0]);
+        }
+
+        [Fact]
+        public void LogDumpDataWritesReasonRunTimeAndLog() {
+            Log.Write("first", LogLevel.Always);
+            MemoryStream l_stream = new MemoryStream();
+
+            Log.LogDumpData("crashed", new StreamWriter(l_stream));
+
+            string[] l_lines = Encoding.UTF8.GetString(l_stream.ToArray()).Split(Environment.NewLine);
+            Assert.Equal("crashed", l_lines[0]);
+            Assert.Matches(@"^Run time: .+ h, .+ min, .+ s$", l_lines[1]);
+            Assert.EndsWith("] first", l_lines[2]);
+        }
+    }
+}
