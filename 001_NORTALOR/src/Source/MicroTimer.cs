@@ -160,6 +160,7 @@ namespace NortaLor.Source
         {
             for (int i = 0; i < LogStrings.Count; ++i)
             {
+                NORTALOR.OUTPUT.Log.Write(LogStrings[i], NORTALOR.OUTPUT.LogLevel.Always);
             }
         }
 
@@ -237,6 +238,7 @@ namespace NortaLor.Source
                     else
                         l_LineString += " ,";
                 }
+                NORTALOR.OUTPUT.Log.WriteProfiler(l_LineString);
             }
         }
     }
