@@ -314,7 +314,7 @@ namespace Microsoft.Xna.Framework.Content
             // (2-byte) elements. DisposeDynamicIndexBuffer subtracts with the same factor, so the
             // two stay consistent with each other.
             NonManagedBytesAllocatedByIndices += BufferSize * 4;
-            return new DynamicIndexBuffer(device, typeof(ushort), BufferSize, bufferUsage);
+            return new DynamicIndexBuffer(device, IndexElementSize.SixteenBits, BufferSize, bufferUsage);
 
         }
         public static void  DisposeDynamicIndexBuffer (ref DynamicIndexBuffer in_ToDispose)
