@@ -33,5 +33,34 @@ namespace NORTALOR.UNITEST {
             Assert.Matches(@"^Run time: .+ h, .+ min, .+ s$", l_lines[1]);
             Assert.EndsWith("] first", l_lines[2]);
         }
+
+        [Fact]
+        public void WritesAddTimestampedLinesAtAnyLevel() {
+            Log.Write("debug", LogLevel.DebugOnly);
+            Log.WriteQuick("quick");
+            Log.WriteQuickProfiling("profiling");
+
+            Assert.Equal(3, Log.LogList.Count);
+            Assert.Matches(@"^\[\d\d:\d\d:\d\d:\d\d\d\] debug$", Log.LogList[0]);
+            Assert.EndsWith("] quick", Log.LogList[1]);
+            Assert.EndsWith("] profiling", Log.LogList[2]);
+        }
+
+        [Fact]
+        public void WriteProfilerGoesToTheConsoleAndItsOwnList() {
+            TextWriter l_console = Console.Out;
+            StringWriter l_out = new StringWriter();
+            Console.SetOut(l_out);
+            try {
+                Log.WriteProfiler("row");
+            }
+            finally {
+                Console.SetOut(l_console);
+            }
+
+            Assert.Equal("row" + Environment.NewLine, l_out.ToString());
+            Assert.Equal(new[] { "row" }, Log.LogListProfiler);
+            Assert.Empty(Log.LogList);
+        }
     }
 }

@@ -11,6 +11,8 @@ namespace NORTALOR.UNITEST {
             Assert.True(l_content.MemoryUsedInBytes > 0);
             Assert.Contains(TestInput.Game.MainWindow, TestInput.StartedMenus.GameWindows);
             Assert.True(TestInput.Game.MainWindow.GetIsOpen);
+            Assert.Same(TestInput.Game, InternalPeldezaGame.Instance);
+            Assert.Same(TestInput.Game.GraphicsDevice, InternalGraphicsDeviceManager.Instance.GraphicsDevice);
         }
     }
 }
