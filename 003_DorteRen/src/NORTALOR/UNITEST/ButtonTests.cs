@@ -24,8 +24,8 @@ namespace NORTALOR.UNITEST {
             return l_window;
         }
 
-        private static void Step(Vector2 in_At, bool in_Left = false, int in_Milliseconds = 16) {
-            TestInput.Feed(in_At, in_Left);
+        private static void Step(Vector2 in_At, bool in_Left = false, bool in_Right = false, int in_Milliseconds = 16) {
+            TestInput.Feed(in_At, in_Left, in_Right);
             MenuManager.GET.HandleInput(TestInput.Frame(in_Milliseconds));
         }
 
@@ -57,16 +57,11 @@ namespace NORTALOR.UNITEST {
             l_button.OnMouseLeftClick    += () => { };
 
             Vector2 l_away = new Vector2(10, 10);
-            TestInput.Feed(l_away);
-            MenuManager.GET.HandleInput(TestInput.Frame());
-            TestInput.Feed(l_button.Position, true, true);
-            MenuManager.GET.HandleInput(TestInput.Frame());
-            TestInput.Feed(l_button.Position, true, true);
-            MenuManager.GET.HandleInput(TestInput.Frame());
-            TestInput.Feed(l_button.Position);
-            MenuManager.GET.HandleInput(TestInput.Frame());
-            TestInput.Feed(l_away);
-            MenuManager.GET.HandleInput(TestInput.Frame());
+            Step(l_away);
+            Step(l_button.Position, true, true);
+            Step(l_button.Position, true, true);
+            Step(l_button.Position);
+            Step(l_away);
 
             Assert.Equal("EHRHHrX", l_calls);
         }
@@ -105,7 +100,7 @@ namespace NORTALOR.UNITEST {
                 for (int i = 0; i < in_Count; i++) {
                     int l_before = l_holds;
                     while (l_holds == l_before) {
-                        Step(l_button.Position, true, 10);
+                        Step(l_button.Position, true, in_Milliseconds: 10);
                         l_frame++;
                     }
                     l_frames[i] = l_frame;

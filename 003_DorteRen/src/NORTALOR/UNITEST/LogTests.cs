@@ -48,17 +48,9 @@ namespace NORTALOR.UNITEST {
 
         [Fact]
         public void WriteProfilerGoesToTheConsoleAndItsOwnList() {
-            TextWriter l_console = Console.Out;
-            StringWriter l_out = new StringWriter();
-            Console.SetOut(l_out);
-            try {
-                Log.WriteProfiler("row");
-            }
-            finally {
-                Console.SetOut(l_console);
-            }
+            string l_out = TestInput.ConsoleOutput(() => Log.WriteProfiler("row"));
 
-            Assert.Equal("row" + Environment.NewLine, l_out.ToString());
+            Assert.Equal("row" + Environment.NewLine, l_out);
             Assert.Equal(new[] { "row" }, Log.LogListProfiler);
             Assert.Empty(Log.LogList);
         }

@@ -1,7 +1,6 @@
 namespace NORTALOR.UNITEST {
     using System;
     using System.Globalization;
-    using System.IO;
     using System.Text.RegularExpressions;
     using System.Threading;
     using NortaLor.Source;
@@ -87,21 +86,15 @@ namespace NORTALOR.UNITEST {
         [Fact]
         public void TimeThisPrintsTheAveragePerRunAndPerItem() {
             int l_runs = 0;
-            TextWriter l_console = Console.Out;
-            StringWriter l_out = new StringWriter();
-            Console.SetOut(l_out);
-            try {
+            string l_out = TestInput.ConsoleOutput(() => {
                 MicroTimer.TimeThis("sleep", 2, () => { l_runs++; Thread.Sleep(10); }, 4);
                 MicroTimer.TimeThis("none", () => { });
-            }
-            finally {
-                Console.SetOut(l_console);
-            }
+            });
 
             Assert.Equal(2, l_runs);
-            Match l_line = Regex.Match(l_out.ToString(), @"^sleep: ([\d.]+)ms \(([\d.]+)ms per item\)\r?\nnone: [\d.]+ms\)",
+            Match l_line = Regex.Match(l_out, @"^sleep: ([\d.]+)ms \(([\d.]+)ms per item\)\r?\nnone: [\d.]+ms\)",
                                        RegexOptions.Multiline);
-            Assert.True(l_line.Success, l_out.ToString());
+            Assert.True(l_line.Success, l_out);
             double l_perRun = double.Parse(l_line.Groups[1].Value, CultureInfo.InvariantCulture);
             Assert.InRange(l_perRun, 10, 100);
             Assert.Equal(l_perRun / 4, double.Parse(l_line.Groups[2].Value, CultureInfo.InvariantCulture), 0.01);

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace NORTALOR.UNITEST {
     using System;
+    using System.IO;
     using DorteRen;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Input;
@@ -40,6 +41,22 @@ namespace NORTALOR.UNITEST {
             g_Controller.GET.Update(new MouseState((int)in_At.X, (int)in_At.Y, 0, in_Left ? ButtonState.Pressed : ButtonState.Released,
                                                    ButtonState.Released, in_Right ? ButtonState.Pressed : ButtonState.Released,
                                                    ButtonState.Released, ButtonState.Released), in_Pad);
+        }
+
+        /// <summary>
+        /// What in_Action writes to the console.
+        /// </summary>
+        public static string ConsoleOutput(Action in_Action) {
+            TextWriter l_console = Console.Out;
+            StringWriter l_out = new StringWriter();
+            Console.SetOut(l_out);
+            try {
+                in_Action();
+            }
+            finally {
+                Console.SetOut(l_console);
+            }
+            return l_out.ToString();
         }
 
         public static GameTime Frame(int in_Milliseconds = 16) {
