@@ -278,7 +278,7 @@ namespace DorteRen.Windows {
                      left = 0;
                 }
                 
-                else if (Index.X == ArrayBounds.X - 1) {
+                if (Index.X == ArrayBounds.X - 1) {
                      right = 0;
                 }
             

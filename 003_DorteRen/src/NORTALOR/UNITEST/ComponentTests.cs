@@ -146,6 +146,12 @@ namespace NORTALOR.UNITEST {
 
             MenuManager.GET.GameWindows.Add(new MenuWindow("Below", new Vector2(400, 400), 1, 1, WindowFocusType.Passive, new Vector2(40)));
             Assert.Equal(new Vector2(0, 72), Press(l_bottomRight, Buttons.DPadDown));
+
+            MenuWindow l_column = new MenuWindow("Column", new Vector2(650, 200), 1, 2, WindowFocusType.TakeMouse, new Vector2(40));
+            MenuManager.GET.GameWindows.Add(l_column);
+            l_column.OpenControl();
+            Assert.Equal(Vector2.Zero, Press(l_column.ButtonArray[0, 0].Position, Buttons.DPadRight));
+            Assert.Equal(Vector2.Zero, Press(l_column.ButtonArray[0, 0].Position, Buttons.DPadLeft));
         }
 
         [Fact]
