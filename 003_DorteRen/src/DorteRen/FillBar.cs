@@ -38,10 +38,9 @@ namespace DorteRen {
     /// </summary>
     public void Update(double in_CurrentValue, double in_MaxValue) {
 
-          // Values near zero leave the previous rectangles as they were, so an empty value redraws
-          // the last fill.
+          // Values near zero count as zero, so an empty value draws an empty bar.
           if (Math.Abs(in_CurrentValue) < 0.001f) {
-              return;
+              in_CurrentValue = 0;
           }
       
       // A zero max keeps the earlier Max; if none was ever set, alpha divides by zero.

@@ -183,18 +183,20 @@ namespace NORTALOR.UNITEST {
             g_EngineSettings.GET.BB_Height = 960;
             FillBar l_bar = new FillBar(l_white, l_white, new Vector2(10, 0));
             l_bar.Update(5, 10);
-            l_bar.Update(0, 0);
-
-            RenderTarget2D l_target = new RenderTarget2D(l_device, 160, 280);
-            l_device.SetRenderTarget(l_target);
-            l_device.Clear(Color.Black);
-            g_Camera2D.SpriteBatch.Begin();
-            l_bar.Render();
-            g_Camera2D.SpriteBatch.End();
-            l_device.SetRenderTarget(null);
+            l_bar.Update(5, 0);
             Color[] l_read = new Color[160 * 280];
-            l_target.GetData(l_read);
+            void Draw() {
+                RenderTarget2D l_target = new RenderTarget2D(l_device, 160, 280);
+                l_device.SetRenderTarget(l_target);
+                l_device.Clear(Color.Black);
+                g_Camera2D.SpriteBatch.Begin();
+                l_bar.Render();
+                g_Camera2D.SpriteBatch.End();
+                l_device.SetRenderTarget(null);
+                l_target.GetData(l_read);
+            }
             Color At(int in_X, int in_Y) => l_read[in_Y * 160 + in_X];
+            Draw();
 
             // Base (14,4) to (142,260) tinted 0.75; fill column x 38 to 62, y 68 to 252, the lower 88 rows filled.
             Assert.Equal(Color.Black, At(12, 100));
@@ -203,6 +205,11 @@ namespace NORTALOR.UNITEST {
             Assert.Equal(Color.White, At(40, 170));
             Assert.Equal(Color.White, At(40, 250));
             Assert.Equal(new Color(191, 191, 191), At(40, 255));
+
+            // An empty value empties the fill, and the base turns 0.5 grey.
+            l_bar.Update(0, 10);
+            Draw();
+            Assert.Equal(new Color(127, 127, 127), At(40, 250));
         }
     }
 }
