@@ -247,7 +247,7 @@ namespace DorteRen {
                 SetIsOpen = false;
                 wasClosed = true;
             }
-            if (OnOpen != null && OnOpen() && !GetIsOpen)
+            if (OnOpen != null && !GetIsOpen && OnOpen())
                 if (!wasClosed) {
                     // Sets the field directly, so DoOnOpen does not run when OnOpen opens the
                     // control.

@@ -216,13 +216,12 @@ namespace DorteRen
                     }
                 }
             }
-            // ButtonList is checked on every window, open or not, and whether or not it contains
-            // the mouse.
+            // ButtonList is checked on every open window, whether or not it contains the mouse.
             for (int i = 0; i < GameWindows.Count; i++)
             {
                 for (int j = 0; j < GameWindows[i].ButtonList.Count; j++)
                 {
-                    if (GameWindows[i].ButtonList[j].ContainsMouse() == true)
+                    if (GameWindows[i].GetIsOpen && GameWindows[i].ButtonList[j].ContainsMouse() == true)
                     {
                         return true;
                     }

@@ -34,13 +34,6 @@ namespace DorteRen.Buttons {
             if (!IsOpen)
                 return;
 
-            // Dont magnet when using the controller to move mouse
-            if (g_Controller.GET.LeftThumbStickVal.Length() > MagnetThreshold 
-                || g_Controller.GET.RightThumbStickVal.Length() > MagnetThreshold) {
-                    return;
-                
-            }
-
             // Magnet mouse to middle of button
             Vector2 mousePos = g_Controller.GET.MousePositionOnScreen;
             float dist = Vector2.Distance(mousePos, Position);
@@ -50,6 +43,12 @@ namespace DorteRen.Buttons {
 
             HasMouse                                 = true;
 
+            // Dont magnet when using the controller to move mouse
+            if (g_Controller.GET.LeftThumbStickVal.Length() > MagnetThreshold 
+                || g_Controller.GET.RightThumbStickVal.Length() > MagnetThreshold) {
+                    return;
+                
+            }
    
             // Pull strength runs from 1 at the centre to 0 at MagnetDistance; a third of that
             // fraction of the gap is closed each frame.
