@@ -103,9 +103,9 @@ namespace NortaLor.Source
                 Console.WriteLine("{0}: {1:0.00}ms ({2:0.00}ms per item)", in_Name, l_TimeMilli, l_TimeMilli / in_LengthOfCollection);
                 return;
             }
-            // Any length of zero or less ends up here. The printed figure is the average
-            // multiplied by 1000, so 2.5 ms prints as 2500.00.
-            Console.WriteLine("{0}: {1:0.00}ms)", in_Name, l_TimeMilli * 1000);
+            // Any length of zero or less ends up here. The average is printed in microseconds, so
+            // 2.5 ms prints as 2500.00us.
+            Console.WriteLine("{0}: {1:0.00}us)", in_Name, l_TimeMilli * 1000);
         }
 
         public static void TimeThis(string in_Name, Action in_Action)

@@ -88,16 +88,17 @@ namespace NORTALOR.UNITEST {
             int l_runs = 0;
             string l_out = TestInput.ConsoleOutput(() => {
                 MicroTimer.TimeThis("sleep", 2, () => { l_runs++; Thread.Sleep(10); }, 4);
-                MicroTimer.TimeThis("none", () => { });
+                MicroTimer.TimeThis("none", () => Thread.Sleep(10));
             });
 
             Assert.Equal(2, l_runs);
-            Match l_line = Regex.Match(l_out, @"^sleep: ([\d.]+)ms \(([\d.]+)ms per item\)\r?\nnone: [\d.]+ms\)",
+            Match l_line = Regex.Match(l_out, @"^sleep: ([\d.]+)ms \(([\d.]+)ms per item\)\r?\nnone: ([\d.]+)us\)",
                                        RegexOptions.Multiline);
             Assert.True(l_line.Success, l_out);
             double l_perRun = double.Parse(l_line.Groups[1].Value, CultureInfo.InvariantCulture);
             Assert.InRange(l_perRun, 10, 100);
             Assert.Equal(l_perRun / 4, double.Parse(l_line.Groups[2].Value, CultureInfo.InvariantCulture), 0.01);
+            Assert.InRange(double.Parse(l_line.Groups[3].Value, CultureInfo.InvariantCulture), 10000, 100000);
         }
     }
 }
