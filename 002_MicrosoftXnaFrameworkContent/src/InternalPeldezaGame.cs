@@ -381,10 +381,11 @@ namespace Microsoft.Xna.Framework.Content
                 TextureLoaded.Add(assetName);
                 GTextureLoaded.Add(assetName);
                 ReturnValue = LoadKnownType<T>(assetName);
-                // For Texture, the size is measured by loading the same asset again as Texture2D.
-                // That second load adds the name to Texture2DLoaded and counts one more known
-                // object. It also returns null, rather than throwing, on failure.
-                LoadTexture2D(assetName);
+                // For Texture, the size is measured on the loaded asset when it is a Texture2D.
+                if (ReturnValue is Texture2D Texture2DAsset)
+                {
+                    ProcessTexture2D(Texture2DAsset);
+                }
             }
             else if (type.Equals(TypeShader) == true)
             {
@@ -443,8 +444,8 @@ namespace Microsoft.Xna.Framework.Content
         }
         public Texture2D LoadTexture2D(string ContentNameAndPath)
         {
-            // Only the per-loader list is updated here. GTexture2DLoaded is not touched.
             Texture2DLoaded.Add(ContentNameAndPath);
+            GTexture2DLoaded.Add(ContentNameAndPath);
             Texture2D NewTexture = null;
             try
             {

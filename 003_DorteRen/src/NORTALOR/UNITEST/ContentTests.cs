@@ -40,12 +40,11 @@ namespace NORTALOR.UNITEST {
             Assert.Equal(4, Loader.MemoryUsedByLastObjectInKB);
             Assert.Equal(l_globalBytes + 4096, PeldezaContentManager.MemoryUsedInBytesGLOBAL);
 
-            // Measured again as a Texture2D, so it counts twice.
             using (PeldezaContentManager l_other = new PeldezaContentManager(TestInput.Game.Services, "Content")) {
                 Assert.IsAssignableFrom<Texture2D>(l_other.Load<Texture>("Blank"));
                 Assert.Equal(new[] { "Blank" }, l_other.TextureLoaded);
-                Assert.Equal(new[] { "Blank" }, l_other.Texture2DLoaded);
-                Assert.Equal(2, l_other.KnownObjectsLoaded);
+                Assert.Empty(l_other.Texture2DLoaded);
+                Assert.Equal(1, l_other.KnownObjectsLoaded);
                 Assert.Equal(4096, l_other.MemoryUsedInBytes);
             }
 
