@@ -185,8 +185,8 @@ namespace NORTALOR.UNITEST {
             l_bar.Update(5, 10);
             l_bar.Update(5, 0);
             Color[] l_read = new Color[160 * 280];
+            RenderTarget2D l_target = new RenderTarget2D(l_device, 160, 280);
             void Draw() {
-                RenderTarget2D l_target = new RenderTarget2D(l_device, 160, 280);
                 l_device.SetRenderTarget(l_target);
                 l_device.Clear(Color.Black);
                 g_Camera2D.SpriteBatch.Begin();
