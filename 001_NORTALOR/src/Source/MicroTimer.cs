@@ -133,9 +133,9 @@ namespace NortaLor.Source
             timer.Stop();
 
             if (WriteToLog)
-                NORTALOR.OUTPUT.Log.Write(name + " took " + (timer.Elapsed.Ticks / 10000f) + " ms", NORTALOR.OUTPUT.LogLevel.Always);
+                NORTALOR.OUTPUT.Log.Write(name + " took " + (timer.Elapsed.Ticks / (float)TimeSpan.TicksPerMillisecond) + " ms", NORTALOR.OUTPUT.LogLevel.Always);
 
-            return timer.Elapsed.Ticks / 10000f;
+            return timer.Elapsed.Ticks / (float)TimeSpan.TicksPerMillisecond;
         }
 
 
@@ -144,9 +144,9 @@ namespace NortaLor.Source
             timer.Stop();
 
             if (WriteToLog)
-                LogStrings.Add(name + " took " + (timer.Elapsed.Ticks / 10000f) + " ms");
+                LogStrings.Add(name + " took " + (timer.Elapsed.Ticks / (float)TimeSpan.TicksPerMillisecond) + " ms");
 
-            return timer.Elapsed.Ticks / 10000f;
+            return timer.Elapsed.Ticks / (float)TimeSpan.TicksPerMillisecond;
         }
 
         public double ElapsedMilliseconds()
@@ -180,19 +180,19 @@ namespace NortaLor.Source
 
             if (Times.ContainsKey(name))
             {
-                Times[name].Add(GetNameWithTime());
+                Times[name].Add(GetMilliseconds());
             }
             else
             {
                 // The first reading for a name creates its list; readings after that append to it.
                 Times.Add(name, new List<float>());
-                Times[name].Add(GetNameWithTime());
+                Times[name].Add(GetMilliseconds());
             }
         }
 
-        private float GetNameWithTime()
+        private float GetMilliseconds()
         {
-            return timer.Elapsed.Ticks / 10000f;
+            return timer.Elapsed.Ticks / (float)TimeSpan.TicksPerMillisecond;
         }
 
         public static void WriteOutAllTimes(bool DidCrash, string CrashLog1, string CrashLog2, string BetterName, bool AutoTest)
@@ -213,9 +213,8 @@ namespace NortaLor.Source
                 float l_Average = 0;
                 foreach (float f in pair.Value)
                 {
-                    float l_Ttotal = f;
-                    l_ResultStringList[l_Pos].Add(l_Ttotal.ToString());
-                    l_Average += l_Ttotal;
+                    l_ResultStringList[l_Pos].Add(f.ToString());
+                    l_Average += f;
                 }
                 // Lists only come into being with one reading already in them, so Count is never
                 // zero here.
