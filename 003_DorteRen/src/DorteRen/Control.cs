@@ -85,17 +85,10 @@ namespace DorteRen {
         private bool IsDragging;
 
         /// <summary>
-        /// The backing field for the OnDrag event
+        /// Called every frame while the control is being dragged
         /// </summary>
-        public OnClick OnDragK;
+        public OnClick OnDrag { get; set; }
 
-        /// <summary>
-        /// Reads and writes OnDragK, so assigning either one replaces the same delegate.
-        /// </summary>
-        public OnClick OnDrag {
-            get { return this.OnDragK; }
-            set { this.OnDragK = value; }
-        }
         /// <summary>
         /// Called once when the mouse leaves the control
         /// </summary>

@@ -27,7 +27,7 @@ namespace DorteRen.Buttons {
             base.HandleInput(in_GameTime);
         }
 
-        public virtual void Update(GameTime in_GameTime) {
+        public override void Update(GameTime in_GameTime) {
             // Updated every frame to know if the mouse is in this window
             this.HasMouse = false;
             base.Update(in_GameTime);
