@@ -60,7 +60,7 @@ namespace Microsoft.Xna.Framework.Content
                 // The global running total is not kept here. Every caller must also add to
                 // _MemoryUsedByKnownObjectsBytesGLOBAL by hand, or the two totals drift apart.
                 _MemoryUsedByLastObjectGLOBAL = _MemoryUsedByLastObjectMY;
-                _MemoryUsedByKnownObjectsBytesMY = value; ;
+                _MemoryUsedByKnownObjectsBytesMY = value;
             }
         }
         public long UnknownObjectsLoaded
@@ -278,7 +278,7 @@ namespace Microsoft.Xna.Framework.Content
                 return new DynamicVertexBuffer(device, vertexType, BufferSize, bufferUsage);
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
             }
@@ -301,7 +301,7 @@ namespace Microsoft.Xna.Framework.Content
                 in_ToDispose = null;
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
             }
@@ -328,7 +328,7 @@ namespace Microsoft.Xna.Framework.Content
                 in_ToDispose.Dispose();
 
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
             }
@@ -418,7 +418,7 @@ namespace Microsoft.Xna.Framework.Content
             {
                 return base.Load<T>(assetName);
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
             // The first failure is discarded and the load is tried once more. The second exception
@@ -451,7 +451,7 @@ namespace Microsoft.Xna.Framework.Content
             {
                 NewTexture = LoadKnownType<Texture2D>(ContentNameAndPath);
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return null;
             }
@@ -582,12 +582,12 @@ namespace Microsoft.Xna.Framework.Content
 
             // The atlas is modeled as a grid. For example, 95 characters give sqrt(95) / 2 ≈ 4.87,
             // so there are 6 rows. The per-row figure is 95 / 4.87 - 3, truncated to 16.
-            double CharCountRoot = (double)(in_Asset.Characters.Count);
+            double CharCountRoot = in_Asset.Characters.Count;
             CharCountRoot = Math.Sqrt(CharCountRoot);
             CharCountRoot = CharCountRoot / 2.0;
 
             int RowCount = (int)(Math.Round(CharCountRoot) + 1);
-            int CharInRowCount = (int)((double)(in_Asset.Characters.Count) / CharCountRoot - 3);
+            int CharInRowCount = (int)(in_Asset.Characters.Count / CharCountRoot - 3);
 
             // The one-line width is spread over RowCount rows, and the height is stacked RowCount
             // times.
