@@ -21,9 +21,9 @@ namespace DorteRen {
     /// </summary>
     public double Max;
 
-    private Rectangle RenderRect1;
-    private Rectangle RenderRect1Fill;
-    private Rectangle RenderRect2;
+    private Rectangle BaseRenderRect;
+    private Rectangle FillRenderRect;
+    private Rectangle FillSourceRect;
     private double tCol;
     private Vector2 Offset;
 
@@ -53,29 +53,29 @@ namespace DorteRen {
       Vector2D TFactor = new Vector2D(g_EngineSettings.GET.BB_Width / 800d,
                                     g_EngineSettings.GET.BB_Height / 480d);
 
-      RenderRect1 = new Rectangle(4, 4, (int)(16 * TFactor.X * 4), (int)(32 * TFactor.Y * 4));
-      RenderRect1Fill = new Rectangle((int)(3 * TFactor.X * 4) + 4, (int)(8 * TFactor.Y * 4) + 4, (int)(3 * TFactor.X * 4), (int)(23 * TFactor.Y * 4));
+      BaseRenderRect = new Rectangle(4, 4, (int)(16 * TFactor.X * 4), (int)(32 * TFactor.Y * 4));
+      FillRenderRect = new Rectangle((int)(3 * TFactor.X * 4) + 4, (int)(8 * TFactor.Y * 4) + 4, (int)(3 * TFactor.X * 4), (int)(23 * TFactor.Y * 4));
       // Source rectangle: the top tHeight rows of a 3-texel-wide fill texture.
-      RenderRect2 = new Rectangle(0, 0, 3, tHeight);
+      FillSourceRect = new Rectangle(0, 0, 3, tHeight);
 
       tHeight = (int)(tHeight * TFactor.Y * 4);
       // Moves the top down so the fill stays anchored at the bottom.
-      RenderRect1Fill.Y += RenderRect1Fill.Height - tHeight;
-      RenderRect1Fill.Height = tHeight;
+      FillRenderRect.Y += FillRenderRect.Height - tHeight;
+      FillRenderRect.Height = tHeight;
 
       // Tint runs from 0.5 gray when empty to white when full.
       tCol = .5 + alpha * .5;
-      RenderRect1.X += (int)Offset.X;
-      RenderRect1.Y += (int)Offset.Y;
-      RenderRect1Fill.X +=(int)Offset.X;
-      RenderRect1Fill.Y +=(int)Offset.Y;
+      BaseRenderRect.X += (int)Offset.X;
+      BaseRenderRect.Y += (int)Offset.Y;
+      FillRenderRect.X +=(int)Offset.X;
+      FillRenderRect.Y +=(int)Offset.Y;
     }
 
     public void Render() {
       g_Camera2D.RenderSpriteRect(HealthBarSprite,
-                                                        RenderRect1,
+                                                        BaseRenderRect,
                                                         new Color((float)tCol, (float)tCol, (float)tCol, 1), 0);
-      g_Camera2D.RenderSpriteRect(HealthBarContentSprite, RenderRect1Fill, RenderRect2);
+      g_Camera2D.RenderSpriteRect(HealthBarContentSprite, FillRenderRect, FillSourceRect);
     }
   }
 }
