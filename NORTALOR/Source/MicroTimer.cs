@@ -133,9 +133,9 @@ namespace NortaLor.Source
             timer.Stop();
 
             if (WriteToLog)
-                NORTALOR.OUTPUT.Log.Write(name + " took " + (timer.Elapsed.Ticks / (float)TimeSpan.TicksPerMillisecond) + " ms", NORTALOR.OUTPUT.LogLevel.Always);
+                NORTALOR.OUTPUT.Log.Write(name + " took " + GetMilliseconds() + " ms", NORTALOR.OUTPUT.LogLevel.Always);
 
-            return timer.Elapsed.Ticks / (float)TimeSpan.TicksPerMillisecond;
+            return GetMilliseconds();
         }
 
 
@@ -144,9 +144,9 @@ namespace NortaLor.Source
             timer.Stop();
 
             if (WriteToLog)
-                LogStrings.Add(name + " took " + (timer.Elapsed.Ticks / (float)TimeSpan.TicksPerMillisecond) + " ms");
+                LogStrings.Add(name + " took " + GetMilliseconds() + " ms");
 
-            return timer.Elapsed.Ticks / (float)TimeSpan.TicksPerMillisecond;
+            return GetMilliseconds();
         }
 
         public double ElapsedMilliseconds()
